@@ -13,7 +13,7 @@ public class AreaManager : MonoBehaviour
     public float DayTimer;
 
     public int AmmountOfFamilies = 4;
-    [HideInInspector] public AreaBuildingScript[] AllBuildings;
+    [HideInInspector] public AreaBuildingScript[] AllBuildings = new AreaBuildingScript[0];
     [HideInInspector] public List<AreaBuildingScript> Family_0_Buildings = new List<AreaBuildingScript>();
     [HideInInspector] public List<AreaBuildingScript> Family_1_Buildings = new List<AreaBuildingScript>();
     [HideInInspector] public List<AreaBuildingScript> Family_2_Buildings = new List<AreaBuildingScript>();
@@ -54,8 +54,9 @@ public class AreaManager : MonoBehaviour
     private void Start()
     {
         // "DayTimer" in PlayerPrefs holds the clock hour of the last save or payday, not seconds.
-        // If the hour has changed since then, the session starts as if a payday is due.
-        if (PlayerPrefs.GetInt("DayTimer") != DateTime.Now.Hour)
+        // If the hour has changed since then, or nothing was saved yet (-1), the session starts as
+        // if a payday is due.
+        if (PlayerPrefs.GetInt("DayTimer", -1) != DateTime.Now.Hour)
         {
             PlayerPrefs.SetInt("DayTimer", DateTime.Now.Hour);
             // One second past the threshold, so the first unpaused Update runs NextDay. With
