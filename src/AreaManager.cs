@@ -105,7 +105,11 @@ public class AreaManager : MonoBehaviour
             if (TempTimer >= 1)
             {
                 TempTimer = 0;
-                Seconds--;
+                // At 00:00 the countdown holds until a held-back payday restarts it.
+                if (Minutes > 0 || Seconds > 0)
+                {
+                    Seconds--;
+                }
                 // Borrows a minute when the seconds run out, so 3:00 becomes 2:59.
                 if (Seconds < 0)
                 {
@@ -759,14 +763,14 @@ public class AreaManager : MonoBehaviour
         Debug.Log(DayTimer);
 
         // Repeated subtraction gives whole minutes. Sec ends below 60 and becomes the seconds
-        // part.
+        // part. A day already past its length (Sec below 0) shows 00:00.
         while (Sec >= 60)
         {
             Minutes += 1;
             Sec -= 60;
 
         }
-        if (Sec < 60)
+        if (Sec > 0)
         {
             Seconds = Sec;
         }
