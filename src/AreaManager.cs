@@ -783,10 +783,10 @@ public class AreaManager : MonoBehaviour
     /// Random.Range(0, 100) returns 0 to 99 and the test is inclusive, so an argument of 70 gives
     /// true for 71 of 100 values.
     /// </summary>
-    bool RandomBoolean(int rand)
+    bool RandomBoolean(int Threshold)
     {
         int value = Random.Range(0, 100);
-        if (value <= rand)
+        if (value <= Threshold)
         {
             return true;
         }
@@ -800,14 +800,14 @@ public class AreaManager : MonoBehaviour
     /// </summary>
     public bool CheckForBuildingType(int Family, int Type)
     {
-        bool BoolIsTrue = false;
+        bool TypeFound = false;
         if (Family == 1)
         {
             for (int i = 0; i < Family_1_Buildings.Count; i++)
             {
                 if (Family_1_Buildings[i].BuildingType == Type)
                 {
-                    BoolIsTrue = true;
+                    TypeFound = true;
                     saves.CheckedBuilingID = Family_1_Buildings[i].Building_ID;
                 }
             }
@@ -819,7 +819,7 @@ public class AreaManager : MonoBehaviour
             {
                 if (Family_2_Buildings[i].BuildingType == Type)
                 {
-                    BoolIsTrue = true;
+                    TypeFound = true;
                     saves.CheckedBuilingID = Family_2_Buildings[i].Building_ID;
                 }
             }
@@ -831,7 +831,7 @@ public class AreaManager : MonoBehaviour
             {
                 if (Family_3_Buildings[i].BuildingType == Type)
                 {
-                    BoolIsTrue = true;
+                    TypeFound = true;
                     saves.CheckedBuilingID = Family_3_Buildings[i].Building_ID;
                 }
             }
@@ -843,13 +843,13 @@ public class AreaManager : MonoBehaviour
             {
                 if (Family_4_Buildings[i].BuildingType == Type)
                 {
-                    BoolIsTrue = true;
+                    TypeFound = true;
                     saves.CheckedBuilingID = Family_4_Buildings[i].Building_ID;
                 }
             }
         }
 
-        return BoolIsTrue;
+        return TypeFound;
     }
 
     /// <summary>
