@@ -179,7 +179,7 @@ public class AreaManager : MonoBehaviour
         CollectProducedMoney(1, true);
 
         GameObject.Find("HousesLabel").GetComponent<UILabel>().text = "" + Family_1_Buildings.Count;
-        GameObject.Find("IncomeLabel").GetComponent<UILabel>().text = "" + TurnIntToString(TotalIncome);
+        GameObject.Find("IncomeLabel").GetComponent<UILabel>().text = TurnIntToString(TotalIncome);
     }
 
     /// <summary>
